@@ -161,7 +161,7 @@ namespace Favourite
         {
             Uri uri = new Uri(address);
             // The favicon is always looked for at the site root, whatever path the address has.
-            string iconAddress = uri.Scheme + "://" + uri.Host + "/favicon.ico";
+            string iconAddress = uri.Scheme + "://" + uri.Authority + "/favicon.ico";
             string iconFilepath = Application.StartupPath + "\\images\\" + nodeId + ".ico";
 
             try
@@ -197,14 +197,13 @@ namespace Favourite
 
         void Entry_OpenFile(object sender, MouseEventArgs e)
         {
+            if (e.Button != MouseButtons.Left)
+                return;
             // Movement of more than 2 pixels during the press means the user dragged the tile, so
             // it is not opened.
             if (m_distanceTraveled > 2)
                 return;
             m_mouseDown = false;
-            // This panel is shown while the program starts and is hidden again by timer1 after 500
-            // ms.
-            panel1.Visible = true;
             string fileName;
             if (File.Exists(labelFile.Text) || Directory.Exists(labelFile.Text))
                 fileName = labelFile.Text;
@@ -212,6 +211,9 @@ namespace Favourite
                 fileName = labelFile.Text;
             else
                 return;
+            // This panel is shown while the program starts and is hidden again by timer1 after 500
+            // ms.
+            panel1.Visible = true;
 
             try
             {
@@ -235,17 +237,27 @@ namespace Favourite
                 Process p = new Process();
                 p.StartInfo = psi;
                 // The process is started on a separate thread so the UI keeps running while it
-                // launches. Errors thrown on that thread do not reach the catch below.
-                ThreadStart myThreadStart = new ThreadStart(delegate { p.Start(); });
+                // launches. Errors thrown on that thread are shown on the UI thread, as the catch
+                // below shows its own.
+                ThreadStart myThreadStart = new ThreadStart(delegate
+                {
+                    try { p.Start(); }
+                    catch (Exception err) { this.BeginInvoke(new Action<Exception>(ShowOpenError), err); }
+                });
                 Thread myThread = new Thread(myThreadStart);
                 myThread.Start();
                 timer1.Start();
             }
             catch (Exception err)
             {
-                panel1.Visible = false;
-                MessageBox.Show("Failed to open file.\n Error: " + err.Message, "Open Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                ShowOpenError(err);
             }
+        }
+
+        void ShowOpenError(Exception err)
+        {
+            panel1.Visible = false;
+            MessageBox.Show("Failed to open file.\n Error: " + err.Message, "Open Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
         }
 
         string GetWorkingDirectory()
