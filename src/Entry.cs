@@ -122,7 +122,8 @@ namespace Favourite
                     // The downloaded PNG path is stored as the custom image, so the next refresh
                     // loads it from disk instead of downloading it again.
                     m_node.Attributes["image"].Value = imageFile;
-                    pictureBox1.Image = new Bitmap(imageFile);
+                    using (Bitmap bitMap = new Bitmap(imageFile))
+                        pictureBox1.Image = new Bitmap(bitMap);
                 }
             }
 
@@ -159,13 +160,12 @@ namespace Favourite
 
         string DownloadFavIcon(string address, string nodeId)
         {
-            Uri uri = new Uri(address);
-            // The favicon is always looked for at the site root, whatever path the address has.
-            string iconAddress = uri.Scheme + "://" + uri.Authority + "/favicon.ico";
-            string iconFilepath = Application.StartupPath + "\\images\\" + nodeId + ".ico";
-
             try
             {
+                Uri uri = new Uri(address);
+                // The favicon is always looked for at the site root, whatever path the address has.
+                string iconAddress = uri.Scheme + "://" + uri.Authority + "/favicon.ico";
+                string iconFilepath = Application.StartupPath + "\\images\\" + nodeId + ".ico";
                 using (WebClient client = new WebClient())
                 {
                     client.DownloadFile(iconAddress, iconFilepath);
@@ -405,7 +405,7 @@ namespace Favourite
         {
             // The border is drawn straight onto the control and is not painted again. The
             // Invalidate on leave wipes it.
-            Graphics gfx = this.CreateGraphics();
+            using (Graphics gfx = this.CreateGraphics())
             using (Pen pen = new Pen(Color.Black, 3))
                 gfx.DrawRectangle(pen, 0, 0, this.Width - 3, this.Height - 3);
         }
@@ -499,6 +499,8 @@ namespace Favourite
         {
             if (!File.Exists(labelFile.Text) && !Directory.Exists(labelFile.Text))
                 openContainingFolderToolStripMenuItem.Enabled = false;
+            else
+                openContainingFolderToolStripMenuItem.Enabled = true;
         }
 
         protected override void Dispose(bool disposing)

@@ -156,7 +156,7 @@ public class MainFormTests : IDisposable
     }
 
     [Fact]
-    public void FaviconComesFromTheSiteRootAtItsPortAndAFailedDownloadLeavesNoIcon()
+    public void FaviconComesFromTheSiteRootAtItsPortAndAFailedDownloadOrBadAddressLeavesNoIcon()
     {
         int port = FreePort();
         HttpListener listener = new HttpListener();
@@ -173,13 +173,14 @@ public class MainFormTests : IDisposable
                 context.Response.StatusCode = 404;
             context.Response.Close();
         }).Start();
-        Open(Tile(0, "http://127.0.0.1:" + port + "/page/index.html"), Tile(1, "http://127.0.0.1:" + FreePort() + "/"));
+        Open(Tile(0, "http://127.0.0.1:" + port + "/page/index.html"), Tile(1, "http://127.0.0.1:" + FreePort() + "/"), Tile(2, "http-notes"));
         listener.Stop();
         string id = Node(0, 0).Attributes["id"].Value;
         Assert.EndsWith(id + ".png", Node(0, 0).Attributes["image"].Value);
         Assert.Equal(Color.FromArgb(240, 200, 60), ((Bitmap)((PictureBox)Tile(0, 0).Controls["pictureBox1"]).Image).GetPixel(16, 16));
         Assert.Equal("", Node(0, 1).Attributes["image"].Value);
         Assert.Null(((PictureBox)Tile(0, 1).Controls["pictureBox1"]).Image);
+        Assert.Null(((PictureBox)Tile(0, 2).Controls["pictureBox1"]).Image);
         foreach (string file in Directory.GetFiles(Application.StartupPath, "*" + id + ".*"))
             File.Delete(file);
     }
