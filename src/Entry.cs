@@ -223,17 +223,17 @@ namespace Favourite
                 // started directly.
                 if (!string.IsNullOrEmpty(m_openingApp) && File.Exists(m_openingApp))
                 {
-                    psi.FileName = string.Format("{0}", m_openingApp);
+                    psi.FileName = m_openingApp;
                     psi.Arguments = string.Format("\"{0}\"", fileName.Replace("\"", string.Empty));
                 }
                 else
                 {
-                    psi.FileName = string.Format("{0}", fileName);
+                    psi.FileName = fileName;
                     XmlNode xn = m_node.SelectSingleNode("args");
                     if (xn != null && !string.IsNullOrEmpty(xn.InnerText))
                         psi.Arguments = xn.InnerText;
                 }
-                psi.WorkingDirectory = string.Format("{0}", GetWorkingDirectory());
+                psi.WorkingDirectory = GetWorkingDirectory();
                 Process p = new Process();
                 p.StartInfo = psi;
                 // The process is started on a separate thread so the UI keeps running while it
