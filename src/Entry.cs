@@ -314,8 +314,7 @@ namespace Favourite
                 return;
             Cursor.Current = Cursors.SizeNS;
             this.BringToFront();
-            Point oldLocation = this.Location;
-            Point newLocation = new Point(oldLocation.X, Cursor.Position.Y + m_deltaY);
+            Point newLocation = new Point(this.Location.X, Cursor.Position.Y + m_deltaY);
             // The vertical movement is added up so that Entry_OpenFile can tell a click from a
             // drag.
             m_distanceTraveled += Math.Abs(this.Location.Y - newLocation.Y);
@@ -355,10 +354,9 @@ namespace Favourite
 
         private void RepositionOtherControls()
         {
-            Point oldLocation = this.Location;
             // Same slot calculation as SetNewIndexes. Only the locations change here, and the
             // indexes are written on mouse up.
-            int desiredPosition = Math.Min((oldLocation.Y - this.Parent.DisplayRectangle.Y + this.Height / 2) / this.Height, this.Parent.Controls.Count - 1);
+            int desiredPosition = Math.Min((this.Location.Y - this.Parent.DisplayRectangle.Y + this.Height / 2) / this.Height, this.Parent.Controls.Count - 1);
             desiredPosition = Math.Max(0, desiredPosition);
             int map = 0, i = 0;
             while (map < m_entryList.Count)
