@@ -339,15 +339,15 @@ namespace Favourite
             desiredPosition = Math.Max(0, desiredPosition);
             Index = desiredPosition;
 
-            int map = 0, i = 0;
+            int listIndex = 0, i = 0;
             // The other tiles take the slots in order, skipping the one taken by the dragged tile.
             // For example, with 4 tiles and the dragged one at 1, the rest become 0, 2 and 3.
-            while (map < m_entryList.Count)
+            while (listIndex < m_entryList.Count)
             {
                 if (i == desiredPosition)
                     i++;
-                m_entryList[map].Index = i;
-                ++map;
+                m_entryList[listIndex].Index = i;
+                ++listIndex;
                 ++i;
             }
         }
@@ -358,13 +358,13 @@ namespace Favourite
             // indexes are written on mouse up.
             int desiredPosition = Math.Min((this.Location.Y - this.Parent.DisplayRectangle.Y + this.Height / 2) / this.Height, this.Parent.Controls.Count - 1);
             desiredPosition = Math.Max(0, desiredPosition);
-            int map = 0, i = 0;
-            while (map < m_entryList.Count)
+            int listIndex = 0, i = 0;
+            while (listIndex < m_entryList.Count)
             {
                 if (i == desiredPosition)
                     i++;
-                m_entryList[map].Location = new Point(m_entryList[map].Location.X, i * this.Height + this.Parent.DisplayRectangle.Y);
-                ++map;
+                m_entryList[listIndex].Location = new Point(m_entryList[listIndex].Location.X, i * this.Height + this.Parent.DisplayRectangle.Y);
+                ++listIndex;
                 ++i;
             }
         }
